@@ -314,8 +314,8 @@ namespace DXerTools
         {
             if (KeepAllCaps) return inString;
             inString = inString.Replace("//", "/");
-            inString = inString.Replace(" /", " ");
             inString = inString.Replace(" / ", "/");
+            inString = inString.Replace(" /", " ");
             inString = inString.Replace("--","-");
             inString = RemoveExtraSpaces(inString);
             // Returning here keeps the later checks off an empty string.

@@ -64,6 +64,9 @@ namespace DXerTools.Tests
             Assert.Equal("CBC Radio One", common.ChangeCase("CBC RADIO ONE"));
             Assert.Equal("Rock-Pop", common.ChangeCase("ROCK--POP"));
             Assert.Equal("Rock/Pop", common.ChangeCase("ROCK/POP"));
+            Assert.Equal("Rock/Pop", common.ChangeCase("ROCK / POP"));
+            Assert.Equal("News/Talk", common.ChangeCase("NEWS // TALK"));
+            Assert.Equal("Talk", common.ChangeCase("TALK /"));
             Assert.Equal("Country Rock/Pop", common.ChangeCase("COUNTRY ROCK/POP"));
             Assert.Equal("Spring Field", common.ChangeCase("  SPRING \t FIELD  "));
             Assert.Equal("", common.ChangeCase("   "));

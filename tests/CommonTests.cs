@@ -70,11 +70,6 @@ namespace DXerTools.Tests
             Assert.Equal("Country Rock/Pop", common.ChangeCase("COUNTRY ROCK/POP"));
             Assert.Equal("Spring Field", common.ChangeCase("  SPRING \t FIELD  "));
             Assert.Equal("", common.ChangeCase("   "));
-        }
-
-        [Fact]
-        public void J4_KeepAllCapsReturnsTheTextAsGiven()
-        {
             common.UpdateKeepAllCaps(true);
             Assert.Equal("CBC  RADIO ONE", common.ChangeCase("CBC  RADIO ONE"));
         }

@@ -252,7 +252,7 @@ namespace DXerTools
             string finalStr = "";
             // Lowercases first, so CheckWordCase sees each word in a uniform case.
             inString = inString.ToLower();
-            string[] inWords = inString.Split(new string[] { divider }, StringSplitOptions.None);
+            string[] inWords = inString.Split(new string[] { divider }, StringSplitOptions.RemoveEmptyEntries);
             string tempStr = "";
             foreach (string inWord in inWords)
             {
@@ -374,7 +374,7 @@ namespace DXerTools
             if (font.Equals("Courier New"))
                 s1 = "  style='font-family: \"Courier New\", Courier, monospace; font-size:  ";
             // Keeps the current size part (after the last space) when the font family changes.
-            string fontSize = tableTop.Substring(tableTop.LastIndexOf(" "));
+            string fontSize = tableTop.Substring(tableTop.LastIndexOf(" ") + 1);
             tableTop = "<table width=\"100%\" cellpadding=\"5\" border=\"0\" bgcolor=\"#ffffff\"" + s1 + fontSize;
         }
 
@@ -382,7 +382,7 @@ namespace DXerTools
         {
             // The size argument replaces everything after the last space, so it must carry the
             // closing text as well, e.g. "14pt;'>".
-            tableTop = tableTop.Substring(0, tableTop.LastIndexOf(" ")) + size;
+            tableTop = tableTop.Substring(0, tableTop.LastIndexOf(" ") + 1) + size;
         }
         public string getTableTop(string pageTitle)
         {

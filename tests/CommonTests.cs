@@ -67,6 +67,8 @@ namespace DXerTools.Tests
             Assert.Equal("Rock/Pop", common.ChangeCase("ROCK / POP"));
             Assert.Equal("News/Talk", common.ChangeCase("NEWS // TALK"));
             Assert.Equal("Talk", common.ChangeCase("TALK /"));
+            Assert.Equal("Rock", common.ChangeCase("ROCK/"));
+            Assert.Equal("News", common.ChangeCase("NEWS-"));
             Assert.Equal("Country Rock/Pop", common.ChangeCase("COUNTRY ROCK/POP"));
             Assert.Equal("Spring Field", common.ChangeCase("  SPRING \t FIELD  "));
             Assert.Equal("", common.ChangeCase("   "));
@@ -86,6 +88,9 @@ namespace DXerTools.Tests
             Assert.EndsWith(" 12pt;'>" + Environment.NewLine, top);
             common.updateTableTopFontSize("14pt;'>");
             Assert.Contains("sans-serif; font-size: 14pt;'>" + Environment.NewLine, common.getPageTop(""));
+            common.updateTableTopFontSize("16pt;'>");
+            common.updateTableTopFont("Times New Roman");
+            Assert.EndsWith("serif; font-size: 16pt;'>" + Environment.NewLine, common.getPageTop(""));
             Assert.Equal(common.getPageTop("t") + "<tr><th>FQ</th><th>Call</th><th COLSPAN=2 >Location</th><th>Type</th><th>Day</th><th>Night</th><th>Crt Hrs</th><th>Owner</th></tr>" + Environment.NewLine,
                 common.getTableTop("t"));
             Assert.StartsWith("<tr><th>FQ</th><th>Call</th>", common.TopazHeaders());

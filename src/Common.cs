@@ -141,13 +141,12 @@ namespace DXerTools
             if (!Freq.Substring(Freq.Length - 2, 1).Equals(".")) return false;
             //Split line by the period - first component should be at least 88 and at most 107
             var DotSplit = new String[] { "." };
-            string[] FreqSplit = null;
-            FreqSplit = Freq.Split(DotSplit, StringSplitOptions.None);
+            string[] FreqSplit = Freq.Split(DotSplit, StringSplitOptions.None);
             if (ConfirmNumeric(FreqSplit[0]))
             {
                 try
                 {
-                    int x = int.Parse(FreqSplit[0].ToString().Trim());
+                    int x = int.Parse(FreqSplit[0].Trim());
                     if (x < 88) return false;
                     if (x > 107) return false;
                 }
@@ -463,7 +462,7 @@ namespace DXerTools
         public Dictionary<string, string> returnXMLList(string bandType)
         {
             //Directory of xml files
-            var xmlDirectory = new DirectoryInfo(getCurrentPath().ToString() + "\\references\\");
+            var xmlDirectory = new DirectoryInfo(getCurrentPath() + "\\references\\");
             //List of names
             var fileList = xmlDirectory.GetFiles().OrderByDescending(p => p.CreationTime).ToArray();
             string fileName = "";
@@ -484,15 +483,13 @@ namespace DXerTools
         public string returnFCCDataSet(string bandType)
         {
             //Directory of xml files
-            var xmlDirectory = new DirectoryInfo(getCurrentPath().ToString() + "\\references\\");
+            var xmlDirectory = new DirectoryInfo(getCurrentPath() + "\\references\\");
             //List of names
             var fileList = xmlDirectory.GetFiles().OrderByDescending(p => p.CreationTime).ToArray();
-            string fileName = "";
             foreach (FileInfo file in fileList)
             {
-                fileName = file.FullName;
-                    if (Path.GetFileName(fileName).StartsWith(bandType) && (file.FullName.EndsWith("xml")))
-                        return file.FullName;
+                if (Path.GetFileName(file.FullName).StartsWith(bandType) && (file.FullName.EndsWith("xml")))
+                    return file.FullName;
 
             }
 
@@ -611,7 +608,7 @@ namespace DXerTools
                 // station row.
                 if (parseString.Length >= 100)
                 {
-                    tempStart = parseString.IndexOf("<th>") + 0;
+                    tempStart = parseString.IndexOf("<th>");
                     // Takes four characters after the first "<th>" as the frequency. A three-digit
                     // value such as "540<" is cut back to "540".
                     tempF = parseString.Substring(tempStart + 4, 4);

@@ -274,7 +274,7 @@ namespace DXerTools
 
         }
 
-        private string FixDashIssue(string inString)
+        private string FixSlashIssue(string inString)
         {
             //Leave strings containing markup untouched
             if (inString.IndexOf("<") > -1)
@@ -284,8 +284,8 @@ namespace DXerTools
             else
             {
                 string finalString = "";
-                bool hasStars = true;
-                while (hasStars)
+                bool hasSlash = true;
+                while (hasSlash)
                 {
                     // Only reached when the text contains "/" (ChangeCase checks first), so i is
                     // not -1 on the first pass. Each pass uppercases the character just after a
@@ -296,7 +296,7 @@ namespace DXerTools
                     if (inString.IndexOf("/") < 0)
                     {
                         finalString += inString;
-                        hasStars = false;
+                        hasSlash = false;
                     }
                 }
                 return finalString;
@@ -340,7 +340,7 @@ namespace DXerTools
                 // The space pass recases whole words, so letters after a "/" inside a word are
                 // uppercased separately.
                 if (inString.IndexOf("/") > 0) {
-                    inString = FixDashIssue(inString);
+                    inString = FixSlashIssue(inString);
                 }
                 
                 found = true;
@@ -532,10 +532,10 @@ namespace DXerTools
                 // field 2, the city and state in fields 10 and 11, and the owner in field 27.
                 if ((refRecord[12].Trim().Equals("US")) || (refRecord[12].Trim().Equals("CA")))
                 {
-                    string rTempString = refRecord[1].Trim(); //Call sign
+                    string cTempString = refRecord[1].Trim(); //Call sign
                     // Only records that directly follow one with the same call sign are skipped.
                     // Repeats further apart are still added.
-                    if (!rTempString.Equals(curCall))
+                    if (!cTempString.Equals(curCall))
                     {
                         string fTempString = refRecord[2].Trim(); //Frequency
                         string oTempString = ChangeCase(refRecord[27].Trim()); // Owner
@@ -551,7 +551,7 @@ namespace DXerTools
                         dr["owner"] = ChangeCase(oTempString); //Owner Name
                         tempTable.Rows.Add(dr);
                     }
-                    curCall = rTempString;
+                    curCall = cTempString;
                 }
             }
             return tempTable;
@@ -591,7 +591,7 @@ namespace DXerTools
             int tempStart = 0;
             string tempF = "";
             string tempC = "";
-            string tempU = "";
+            string tempCity = "";
             string tempD = "";
             string tempN = "";
             string tempA = "";
@@ -633,8 +633,8 @@ namespace DXerTools
                         parseString = parseString.Substring(parseString.IndexOf("</th>") + 5);
                         // The fixed skips (18 here, 17 for the later cells) step over each cell's
                         // opening markup. They assume every row uses the same tag lengths.
-                        tempU = parseString.Substring(18);
-                        dr["city"] = ChangeCase(tempU.Substring(0, tempU.IndexOf("</th>")));
+                        tempCity = parseString.Substring(18);
+                        dr["city"] = ChangeCase(tempCity.Substring(0, tempCity.IndexOf("</th>")));
                         parseString = parseString.Substring(parseString.IndexOf("</th>") + 5);
                         // The state is always taken as two characters at offset 4.
                         dr["state"] = parseString.Substring(4, 2);

@@ -12,7 +12,7 @@ namespace DXerTools.Tests
         private readonly Common common = new Common();
 
         [Fact]
-        public void J1_FrequencyChecks()
+        public void FrequencyChecks()
         {
             Assert.True(common.ConfirmAMFrequency("1000"));
             Assert.False(common.ConfirmAMFrequency("535"));
@@ -29,7 +29,7 @@ namespace DXerTools.Tests
         }
 
         [Fact]
-        public void J2_CallSignAndCountryChecks()
+        public void CallSignAndCountryChecks()
         {
             Assert.True(common.ConfirmPhoneticCall("K?BC"));
             Assert.False(common.ConfirmPhoneticCall("K1BC"));
@@ -41,7 +41,7 @@ namespace DXerTools.Tests
         }
 
         [Fact]
-        public void J3_PhoneticRatingTakesTheLowestValue()
+        public void PhoneticRatingTakesTheLowestValue()
         {
             Assert.Equal(1, common.GetLowestValue(1, 2, 3));
             Assert.Equal(1, common.GetLowestValue(3, 1, 2));
@@ -58,7 +58,7 @@ namespace DXerTools.Tests
         private readonly Common common = new Common();
 
         [Fact]
-        public void J4_ChangeCaseRecasesStationText()
+        public void ChangeCaseRecasesStationText()
         {
             Assert.Equal("Rock", common.ChangeCase("ROCK"));
             Assert.Equal("CBC Radio One", common.ChangeCase("CBC RADIO ONE"));
@@ -77,7 +77,7 @@ namespace DXerTools.Tests
         }
 
         [Fact]
-        public void J5_PageParts()
+        public void PageParts()
         {
             string top = common.getPageTop("<title>AM</title>");
             Assert.Contains("<title>AM</title>", top);
@@ -110,7 +110,7 @@ namespace DXerTools.Tests
         }
 
         [Fact]
-        public void J8_FMTableFromFCCRecords()
+        public void FMTableFromFCCRecords()
         {
             DataTable table = common.getFMTable(new List<string[]> {
                 FMRecord("KAAA ", "101.1  MHz", "SPRINGFIELD", "US", "PRAIRIE BROADCASTING, INC."),
@@ -124,7 +124,7 @@ namespace DXerTools.Tests
         }
 
         [Fact]
-        public void J9_TopazPageToTable()
+        public void TopazPageToTable()
         {
             string page = "<html><table>" + common.TopazHeaders()
                 + "<tr><th>540</th><th align=\"left\">CBK</th><th align=\"right\">REGINA</th><th>SK</th><th align=\"right\">50000</th><th align=\"right\">50000</th><th align=\"left\">ND</th><th align=\"left\">NEWS/TALK</th><th align=\"left\">CBC RADIO ONE</th><th align=\"left\">notes</th></tr>"
@@ -169,7 +169,7 @@ namespace DXerTools.Tests
     public class FileTests : InWorkingFolder
     {
         [Fact]
-        public void J6_OutputFilesAndLog()
+        public void OutputFilesAndLog()
         {
             common.ConfirmFolderExists("pages");
             File.WriteAllText(Path.Combine("pages", "kept.html"), "x");
@@ -199,7 +199,7 @@ namespace DXerTools.Tests
         }
 
         [Fact]
-        public void J7_ReferenceFilesNewestFirst()
+        public void ReferenceFilesNewestFirst()
         {
             Directory.CreateDirectory("references");
             File.SetLastWriteTime(Reference("AM_a.xml"), new DateTime(2020, 1, 1));
@@ -213,7 +213,7 @@ namespace DXerTools.Tests
         }
 
         [Fact]
-        public void J7_FMListAndXMLTable()
+        public void FMListAndXMLTable()
         {
             File.WriteAllText("other.xml", "<x/>");
             DataTable amTable = common.CreateFCCAMTable();

@@ -5,6 +5,9 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
+// Mono can crash when tests start on several threads at once, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DXerTools.Tests
 {
     public class CheckTests
@@ -142,11 +145,7 @@ namespace DXerTools.Tests
         }
     }
 
-    [CollectionDefinition("working folder", DisableParallelization = true)]
-    public class WorkingFolderCollection { }
-
     // Runs each test in a fresh working folder, since the library reads and writes there.
-    [Collection("working folder")]
     public abstract class InWorkingFolder : IDisposable
     {
         private readonly string previous = Directory.GetCurrentDirectory();
